@@ -17,7 +17,7 @@ public class MainMenu : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-       
+        AndroidPermissionsUsage.Instance.InitiatePermissionsUsage();
         myAudio = GetComponent<AudioSource>();
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 

@@ -26,6 +26,18 @@ public abstract class EngineTest
 public class MenuTests : EngineTest
 {
     [Fact]
+    public void StoragePermissionIsAskedOnceOnAndroidOnly()
+    {
+        Start("MainMenu");
+        Assert.Empty(Debug.logs);
+        Application.platform = RuntimePlatform.Android;
+        Start("MainMenu");
+        Start("MainMenu");
+        Assert.Equal(new[] { "permissions granted", "permissions granted" }, Debug.logs);
+        Assert.True(AndroidPermissionsManager.IsPermissionGranted("android.permission.READ_EXTERNAL_STORAGE"));
+    }
+
+    [Fact]
     public void MenuStartShowsTheLevelPanelOnceAfterTheMainMenuButton()
     {
         PlayerPrefs.SetInt("Level", 1);
