@@ -286,6 +286,7 @@ public class UIManager1 : MonoBehaviour
     //RewardedVideo
     public void ShowRewardedVideo()
     {
+        RewardedVideoAd.Show(RewardedVideoCallBack);
     }
     public void RewardedVideoCallBack()
     {

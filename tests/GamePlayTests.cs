@@ -131,6 +131,15 @@ public class GamePlayTests : EngineTest
     }
 
     [Fact]
+    public void RewardedVideoPaysACoin()
+    {
+        Start("GamePlay");
+        Scenes.ui.ShowRewardedVideo();
+        Assert.Equal("1", Scenes.ui.coinsText.text);
+        Assert.Contains("coins=1", System.IO.File.ReadAllText(PlayerPrefs.path));
+    }
+
+    [Fact]
     public void NoCoinBuysNothing()
     {
         Start("GamePlay");
