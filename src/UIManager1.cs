@@ -85,12 +85,15 @@ public class UIManager1 : MonoBehaviour
                 Invoke("WinDelay", 1);
             }
             Debug.Log("胜利");
-            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            if (Application.platform == RuntimePlatform.Android)
             {
-                using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 {
-                    jo.Call("Move");
+                    using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                    {
+                        jo.Call("Move");
 
+                    }
                 }
             }
         }
@@ -103,12 +106,15 @@ public class UIManager1 : MonoBehaviour
                 Invoke("LoseDelay", 1);
             }
             Debug.Log("失败");
-            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            if (Application.platform == RuntimePlatform.Android)
             {
-                using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 {
-                    jo.Call("Move");
+                    using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                    {
+                        jo.Call("Move");
 
+                    }
                 }
             }
         }

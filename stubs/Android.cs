@@ -1,5 +1,5 @@
 // Stand-in for Unity's Java bridge and the Android activity behind it (no Java VM here): a call on
-// a Java object is recorded and logged, and answers nothing. Below it, a stand-in for the Android
+// a Java object is recorded and logged, and answers nothing; off Android the bridge throws. Below it, a stand-in for the Android
 // permissions plugin.
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public AndroidJavaObject(string name)
         {
+            if (Application.platform != RuntimePlatform.Android)
+                throw new Exception("The Java bridge runs only on Android");
             this.name = name;
         }
 

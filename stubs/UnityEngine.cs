@@ -238,7 +238,7 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)>();
         static readonly List<(float time, Action action)> timers = new List<(float, Action)>();
 
-        /// <summary>A new start: no scene, time 0, nothing saved, granted or logged.</summary>
+        /// <summary>A new start on Android: no scene, time 0, nothing saved, granted or logged.</summary>
         public static void Reset()
         {
             LoadScene(null);
@@ -246,7 +246,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.timeScale = 1f;
             Screen.sleepTimeout = 0;
-            Application.platform = default;
+            Application.platform = RuntimePlatform.Android;
             PlayerPrefs.Clear();
             Debug.logs.Clear();
             AndroidJavaObject.calls.Clear();

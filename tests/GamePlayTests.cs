@@ -71,6 +71,7 @@ public class GamePlayTests : EngineTest
     public void LastEnemyKilledWinsOnceAndPaysACoin()
     {
         Start("GamePlay");
+        Application.platform = RuntimePlatform.IPhonePlayer;
         Scenes.enemy.ReduceEnemyHealth(100);
         Assert.True(Scenes.game.gameOver);
         Assert.True(Shown(Scenes.ui.gameWinDailog));
@@ -89,6 +90,7 @@ public class GamePlayTests : EngineTest
         Start("GamePlay");
         Scenes.game.ReducePlayerHealth(60);
         Assert.False(Scenes.game.gameOver);
+        Application.platform = RuntimePlatform.IPhonePlayer;
         Scenes.game.ReducePlayerHealth(40);
         Assert.True(Scenes.game.gameOver);
         Assert.True(Shown(Scenes.ui.gameLoseDailog));

@@ -28,6 +28,7 @@ public class MenuTests : EngineTest
     [Fact]
     public void StoragePermissionIsAskedOnceOnAndroidOnly()
     {
+        Application.platform = RuntimePlatform.IPhonePlayer;
         Start("MainMenu");
         Assert.Empty(Debug.logs);
         Application.platform = RuntimePlatform.Android;
