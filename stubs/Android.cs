@@ -1,6 +1,6 @@
 // Stand-in for Unity's Java bridge and the Android activity behind it (no Java VM here): a call on
-// a Java object is recorded and logged, and answers nothing; off Android the bridge throws. Below it, a stand-in for the Android
-// permissions plugin.
+// a Java object is recorded and logged, and answers nothing; off Android the bridge throws. Below
+// it, a stand-in for the Android permissions plugin.
 using System;
 using System.Collections.Generic;
 
