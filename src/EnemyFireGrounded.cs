@@ -38,7 +38,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             StopAnimation();
             return;
         }
-        mainCanvas.transform.transform.LookAt(target);
+        mainCanvas.transform.LookAt(target);
         playerPos = target.position - transform.position;
         // maxRange is a squared distance: 100 means 10 units.
         if (playerPos.sqrMagnitude < maxRange)
@@ -114,7 +114,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             // Unparented so its former parent no longer moves or destroys it during the delay.
             transform.parent = null;
             GameManager.instance.updateSubObjective();
-            GameObject newEx = Instantiate(blast, transform.position, transform.rotation) as GameObject;
+            GameObject newEx = Instantiate(blast, transform.position, transform.rotation);
             Destroy(newEx, 2f);
             Destroy(gameObject, 3f);
         }
